@@ -35,7 +35,7 @@ namespace LoadingStar
                 {
                     Arguments = "/C " + command,
                     WindowStyle = ProcessWindowStyle.Hidden,
-                    FileName = "C:\\Windows\\System32\\cmd.exe",
+                    FileName = Environment.GetEnvironmentVariable("ComSpec") ?? "C:\\Windows\\System32\\cmd.exe",
                     UseShellExecute = true,
                     WorkingDirectory = Directory.GetCurrentDirectory(),
                 };
