@@ -42,7 +42,10 @@ namespace LoadingStar
 
                 new Thread(() =>
                 {
-                    Process.Start(processStartInfo).WaitForExit();
+                    using (var process = Process.Start(processStartInfo))
+                    {
+                        process.WaitForExit();
+                    }
                     // Cleared only after cmd.exe exits, which ends the loop.
                     waitingForCommand = false;
                 }).Start();
